@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ManagedServiceIntegrator.Framework.Interfaces
+{
+    public interface IDataRepository<T>
+    {
+        IEnumerable<T> GetAll();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ManagedServiceIntegrator.Framework.Interfaces
+{
+    public interface IMessage
+    {
+        string ToJSON();
+    }
+}

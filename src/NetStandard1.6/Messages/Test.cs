@@ -1,0 +1,16 @@
+namespace ManagedServiceIntegrator.Framework.Messages
+{
+    public class Test : Message
+    {
+        public string Name { get; set; }
+        public string Email { get; set; }
+
+        public Test() :
+            base(0)
+        {
+            // Deserialized by NewtonJson
+            Name = "testing";
+            Email = "testing@testme.example";
+        }
+    }
+}
