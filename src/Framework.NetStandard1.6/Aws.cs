@@ -14,7 +14,7 @@ namespace ManagedServiceIntegrator.Framework
 {
     public static class Aws
     {
-        private const string Url = "https://msi-api.dev.example/msi";
+        private static readonly string Url = Environment.GetEnvironmentVariable("MSI_API_URL") ?? "https://msi-api.dev.example/msi";
 
         private static readonly Dictionary<string, string> Key = new Dictionary<string, string>
         {
