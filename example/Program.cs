@@ -1,4 +1,3 @@
-using ManagedServiceIntegrator.Framework;
 using ManagedServiceIntegrator.Framework.Messages;
 using System;
 using System.Threading.Tasks;

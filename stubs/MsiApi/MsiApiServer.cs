@@ -20,8 +20,9 @@ namespace MsiApi
 
         public static void Main(string[] args)
         {
-            Start($"http://127.0.0.1:{args[0]}/msi/");
-            Console.WriteLine($"MSI API stand-in listening on http://127.0.0.1:{args[0]}/msi/");
+            string prefix = $"http://127.0.0.1:{args[0]}/msi/";
+            Start(prefix);
+            Console.WriteLine($"MSI API stand-in listening on {prefix}");
             Thread.Sleep(Timeout.Infinite);
         }
 
@@ -45,22 +46,23 @@ namespace MsiApi
 
         private static void Handle(HttpListenerContext context, string basePath)
         {
-            var body = new MemoryStream();
-            context.Request.InputStream.CopyTo(body);
+            var stream = new MemoryStream();
+            context.Request.InputStream.CopyTo(stream);
+            byte[] body = stream.ToArray();
             string[] parts = context.Request.Url.AbsolutePath.Substring(basePath.Length).Split('/');
             string method = context.Request.HttpMethod;
             string answer = null;
 
             if (method == "PUT" && parts.Length == 3 && parts[0] == "s3" && parts[1] != "" && parts[2] != "")
             {
-                _objects[$"{parts[1]}/{parts[2]}"] = Encoding.UTF8.GetString(body.ToArray());
-                answer = JsonSerializer.Serialize(new { ETag = Convert.ToHexString(MD5.HashData(body.ToArray())).ToLowerInvariant() });
+                _objects[$"{parts[1]}/{parts[2]}"] = Encoding.UTF8.GetString(body);
+                answer = JsonSerializer.Serialize(new { ETag = Convert.ToHexString(MD5.HashData(body)).ToLowerInvariant() });
             }
             else if (method == "POST" && parts.Length == 1 && parts[0] != "")
             {
                 try
                 {
-                    string clientId = JsonDocument.Parse(body.ToArray()).RootElement.GetProperty("ClientId").ToString();
+                    string clientId = JsonDocument.Parse(body).RootElement.GetProperty("ClientId").ToString();
                     answer = JsonSerializer.Serialize(_objects.TryGetValue($"{parts[0]}/{clientId}", out string stored) ? stored : "{}");
                 }
                 catch (Exception e)
