@@ -14,7 +14,7 @@ namespace ManagedServiceIntegrator.Framework.Messages
 
         public TaskData() : base( 0 ) 
         {
-            // Deserialized by NewtonJson
+            // Deserialized by Newtonsoft.Json
             ExtractDate = null;
             Etc = null;
             QueryOverride = null;

@@ -8,7 +8,7 @@ namespace ManagedServiceIntegrator.Framework.Messages
         public Test() :
             base(0)
         {
-            // Deserialized by NewtonJson
+            // Deserialized by Newtonsoft.Json
             Name = "testing";
             Email = "testing@testme.example";
         }
